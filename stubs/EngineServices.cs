@@ -173,7 +173,7 @@ namespace UnityEngine
         public static void Quit()
         {
             Console.WriteLine("Application.Quit");
-            PlayerLoop.running = false;
+            PlayerLoop.quit = true;
         }
     }
 
@@ -217,7 +217,7 @@ namespace UnityEngine
     public static class QualitySettings
     {
         static int level;
-        public static string[] names = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
+        public static string[] names { get; } = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
 
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) => level = index;
 
