@@ -18,6 +18,7 @@ public class AudioManager : MonoBehaviour
 
             s.source.volume = s.volume;
             s.source.pitch = s.pitch;
+            s.source.loop = s.loop;
             s.source.playOnAwake = false;
         }
     }

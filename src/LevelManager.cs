@@ -81,12 +81,12 @@ public class LevelManager : MonoBehaviour {
         if(result == 0)
         {
             // When replaying an earlier level, moves up one level; otherwise unlocks the next
-            // level, capped at levels.Length.
+            // level, capped at the last level.
             if(currentLevel < levelsCompleted)
             {
                 currentLevel++;
             }else {
-                levelsCompleted = Mathf.Clamp(levelsCompleted + 1, levelsCompleted, levels.Length);
+                levelsCompleted = Mathf.Clamp(levelsCompleted + 1, levelsCompleted, levels.Length - 1);
                 currentLevel = levelsCompleted;
             }
 
@@ -241,7 +241,7 @@ public class LevelManager : MonoBehaviour {
 
         canDamage = false;
 
-        if (currentLevel <= levels.Length - 1)
+        if (currentLevel == levelsCompleted)
         {
 			Debug.Log("Complete01");
             if(levelsCompleted < (levels.Length - 1))
@@ -251,8 +251,7 @@ public class LevelManager : MonoBehaviour {
                 // The shown total is rounded to the nearest hundred, so 1249 shows as 1200 while
                 // the exact value is kept and saved.
                 UpdateCoinText((Mathf.Round(stageCoins / 100) * 100).ToString());
-                // levelsCompleted goes up by one and play jumps to the newest unlocked level, even
-                // when the finished level was an earlier one.
+                // levelsCompleted goes up by one and play moves on to the newly unlocked level.
                 levelsCompleted++;
                 currentLevel = levelsCompleted;
                 levels[currentLevel].isComplete = true;
@@ -331,12 +330,14 @@ public class LevelManager : MonoBehaviour {
         }
 
             Debug.Log(damage.ToString());
-            // A single hit takes off between 0 and maxDamage; any hit that gets past canDamage
-            // then fails the level.
+            // A single hit takes off between 0 and maxDamage; the level fails once health is gone.
             hearts -= Mathf.Clamp(damage, 0, maxDamage);
             UpdateHealthUI();
 
-        LevelFail();
+        if (hearts <= 0)
+        {
+            LevelFail();
+        }
     }
 
     void UpdateHealthUI()

@@ -9,10 +9,10 @@ public class TakeDamage : MonoBehaviour
     void OnCollisionEnter(Collision other)
     {
 
-        // Any hit that isn't tagged Ground deals a fixed 34; damageFactor is not used.
+        // Any hit that isn't tagged Ground deals damageFactor.
         if(other.gameObject.tag != "Ground")
         {
-            LevelManager.Instance.TakeDamage(34);
+            LevelManager.Instance.TakeDamage(damageFactor);
         }
     }
 
