@@ -221,7 +221,7 @@ public static class Game
                     break;
             }
         }
-        catch (Exception e) when (e is FormatException or ArgumentException or IndexOutOfRangeException)
+        catch (Exception e)
         {
             Console.WriteLine("cannot play \"" + command + "\": " + e.Message);
         }
