@@ -194,8 +194,9 @@ public static class Game
                     Click(Find(words[1]), words[2], words.ElementAtOrDefault(3));
                     break;
                 case "collide":
-                    Find(words[1]).SendMessage("OnCollisionEnter", new Collision { gameObject = Find(words[2]) });
-                    Find(words[2]).SendMessage("OnCollisionEnter", new Collision { gameObject = Find(words[1]) });
+                    var (hitter, hit) = (Find(words[1]), Find(words[2]));
+                    hitter.SendMessage("OnCollisionEnter", new Collision { gameObject = hit });
+                    hit.SendMessage("OnCollisionEnter", new Collision { gameObject = hitter });
                     break;
                 case "trigger":
                     Find(words[1]).SendMessage("OnTriggerEnter", Find(words[2]).GetComponent<Collider>());
