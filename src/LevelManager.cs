@@ -251,10 +251,10 @@ public class LevelManager : MonoBehaviour {
                 // The shown total is rounded to the nearest hundred, so 1249 shows as 1200 while
                 // the exact value is kept and saved.
                 UpdateCoinText((Mathf.Round(stageCoins / 100) * 100).ToString());
+                levels[currentLevel].isComplete = true;
                 // levelsCompleted goes up by one and play moves on to the newly unlocked level.
                 levelsCompleted++;
                 currentLevel = levelsCompleted;
-                levels[currentLevel].isComplete = true;
                 UpdateLevelData();
                 levelUnlockedGUI.SetActive(true);
                 PlayerControls(false);
@@ -276,6 +276,7 @@ public class LevelManager : MonoBehaviour {
 
     public void LevelFail()
     {
+        canDamage = false;
         AudioManager.Instance.Play("Crash");
         // The pause waits half a second, so the crash sound and the fail panel show up before time
         // stops.

@@ -35,7 +35,7 @@ public class LookSideways : MonoBehaviour {
 
     }
 
-    void FixedUpdate () {
+    void Update () {
 
         LookSidePC();
 

@@ -125,6 +125,7 @@ public class GameTests : IDisposable
         Assert.Contains("AudioSource.Play: Crash", printed);
         Assert.True(Active("LevelFailGUI"));
         Assert.False(Car.canControl);
+        Assert.DoesNotContain("Crash", Play("collide Player Wall"));
         Assert.Equal(1, Time.timeScale);
         Play("wait 0.5");
         Assert.Equal(0, Time.timeScale);
