@@ -146,7 +146,7 @@ public class LevelManager : MonoBehaviour {
 
             // Buttons are created once here; UpdateLevelData only refreshes them, so it must not
             // run before this.
-            levelButtons[index] = Instantiate(levelButtonPrefab, levelButtonParent) as LevelButton;
+            levelButtons[index] = Instantiate(levelButtonPrefab, levelButtonParent);
             levelButtons[index].SetLevelButton(index, level, clickable);
         }
     }
@@ -175,7 +175,7 @@ public class LevelManager : MonoBehaviour {
         player.rotation = levels[currentLevel].start.rotation;
         // Restores normal time and audio, because the level select screen or a fail may have left
         // the game paused.
-        PlayerControls(true);;
+        PlayerControls(true);
         Settings.Instance.Resume();
     }
 
