@@ -141,13 +141,13 @@ public class LevelManager : MonoBehaviour {
 
             levels[index].level.SetActive(index == currentLevel);
 
-            Sprite level = levels[index].levelUnlocked ? unLocked : locked;
+            Sprite sprite = levels[index].levelUnlocked ? unLocked : locked;
             bool clickable = levels[index].levelUnlocked;
 
             // Buttons are created once here; UpdateLevelData only refreshes them, so it must not
             // run before this.
             levelButtons[index] = Instantiate(levelButtonPrefab, levelButtonParent);
-            levelButtons[index].SetLevelButton(index, level, clickable);
+            levelButtons[index].SetLevelButton(index, sprite, clickable);
         }
     }
 
@@ -161,15 +161,15 @@ public class LevelManager : MonoBehaviour {
             levels[index].levelUnlocked = index <= levelsCompleted;
             levels[index].level.SetActive(index == currentLevel);
 
-            Sprite level = levels[index].levelUnlocked ? unLocked : locked;
+            Sprite sprite = levels[index].levelUnlocked ? unLocked : locked;
             bool clickable = levels[index].levelUnlocked;
 
-            levelButtons[index].SetLevelButton(index, level, clickable);
+            levelButtons[index].SetLevelButton(index, sprite, clickable);
 
         }
     }
 
-    void SetPlayerPositon()
+    void SetPlayerPosition()
     {
         player.position = levels[currentLevel].start.position;
         player.rotation = levels[currentLevel].start.rotation;
@@ -179,9 +179,9 @@ public class LevelManager : MonoBehaviour {
         Settings.Instance.Resume();
     }
 
-    public void PlayerControls(bool boolean)
+    public void PlayerControls(bool canControl)
     {
-        playerController.canControl = boolean;
+        playerController.canControl = canControl;
     }
 
     public void UpdateLevelText()
@@ -313,7 +313,7 @@ public class LevelManager : MonoBehaviour {
             // finish can't end this one.
             levels[currentLevel].isComplete = false;
         }
-        SetPlayerPositon();
+        SetPlayerPosition();
     }
 
     public void RestartLevel()

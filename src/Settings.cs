@@ -47,10 +47,10 @@ public class Settings : MonoBehaviour
 
     void Start()
     {
-        IntializeGraphicsQuality();
+        InitializeGraphicsQuality();
     }
 
-    void IntializeGraphicsQuality()
+    void InitializeGraphicsQuality()
     {
 
      
